@@ -1,0 +1,33 @@
+using VallaNia.TennisTicker.Core.Model;
+using VallaNia.XPlatform;
+using System.Collections.Generic;
+
+namespace VallaNia.TennisTicker.Core.Services
+{
+    /// <summary>
+    /// Loads league data from a fixed XML file under the base URL.
+    /// </summary>
+    public class LeagueService : XPAsyncWebService
+    {
+        public LeagueService()
+            :base()
+        {
+            UrlPattern = BaseUrl + "/League.xml";
+        }
+        
+
+        /// <summary>
+        /// The parameters are ignored; every call shares one URL and one cache entry.
+        /// </summary>
+        protected override string CreateCallURL(string pattern, List<XPNaviParameter> parameter)
+        {
+            string ret = pattern;
+            return ret;
+        }
+
+        public override XPService CreateInstance(XPController controller, List<XPNaviParameter> parameters)
+        {
+            return new LeagueService() { };
+        }
+    }
+}

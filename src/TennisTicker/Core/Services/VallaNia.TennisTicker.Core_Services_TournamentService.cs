@@ -1,0 +1,33 @@
+using VallaNia.TennisTicker.Core.Model;
+using VallaNia.XPlatform;
+using System.Collections.Generic;
+
+namespace VallaNia.TennisTicker.Core.Services
+{
+    /// <summary>
+    /// Loads tournament data from a fixed XML file under the base URL.
+    /// </summary>
+    public class TournamentService : XPAsyncWebService
+    {
+        public TournamentService()
+            :base()
+        {
+            UrlPattern = BaseUrl + "/Tournament.xml";
+        }
+        
+
+        /// <summary>
+        /// The parameters are ignored; one URL and one cache entry serve every call.
+        /// </summary>
+        protected override string CreateCallURL(string pattern, List<XPNaviParameter> parameter)
+        {
+            string ret = pattern;
+            return ret;
+        }
+
+        public override XPService CreateInstance(XPController controller, List<XPNaviParameter> parameters)
+        {
+            return new TournamentService() { };
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using VallaNia.XPlatform;
+using VallaNia.TennisTicker.Core.Controller;
+
+namespace VallaNia.TennisTicker.Core 
+{
+	/// <summary>
+	/// Placeholder view for the event category screen; startup and reactivation do nothing.
+	/// </summary>
+	public class XPEventCategoryView : IXPView 
+	{
+		public XPNavItem MyNavItem {get;private set;}
+		
+		/// <summary>
+		/// Returns a new view bound to the item and also records it here.
+		/// </summary>
+		public IXPView CreateInstance (XPNavItem nItem)
+		{
+			MyNavItem = nItem;
+			return new XPEventCategoryView{MyNavItem = nItem};
+		}
+
+		public string ClassName ()
+		{
+			return "XPEventCategoryView";
+		}
+
+		public void InitAndRun ()
+		{		
+		}
+
+		public void ReActivated ()
+		{
+		}
+	}
+}
