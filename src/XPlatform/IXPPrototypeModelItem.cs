@@ -3,10 +3,8 @@ namespace VallaNia.XPlatform
 	/// <summary>
 	/// Item with id, title and image for prototype lists.
 	/// </summary>
-	public interface IXPPrototypeModelItem
+	public interface IXPPrototypeModelItem : IXPModel
 	{
-		string IdValue { get; }
-		string TitleValue { get; }
 		string ImageValue { get; }
 	}
 }

@@ -357,7 +357,7 @@ namespace VallaNia.XPlatform
 			return (paramtrs[paramtrs.Count - 1].Key == match);
 		}
 
-		public static void StartBusy(object ctx)
+		public static void StartBusy(object ctx = null)
 		{
 			XPApp.store.busyIndicator.Busy(ctx);
 		}

@@ -1,8 +1,6 @@
 using Cirrious.MvvmCross.ViewModels;
 using Cirrious.CrossCore;
-using Cirrious.CrossCore.Platform;
 using Cirrious.CrossCore.IoC;
-using Cirrious.MvvmCross.Plugins.Messenger;
 using VallaNia.XPlatform;
 using VallaNia.TennisTicker.Core.Model;
 using VallaNia.TennisTicker.Core.Controller;

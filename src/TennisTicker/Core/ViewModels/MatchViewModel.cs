@@ -183,7 +183,7 @@ namespace VallaNia.TennisTicker.Core.ViewModels {
             get {
                 _scorecardCommand = _scorecardCommand ??
                     new MvxCommand<Match>( m => {
-                        if ( m.scoreCardAvailable ) {
+                        if ( m.scoreCardAvailable > 0 ) {
                         }
                     } );
                 return _scorecardCommand;

@@ -1,9 +1,7 @@
 using System;
 using Cirrious.MvvmCross.ViewModels;
 using Cirrious.CrossCore;
-using Cirrious.CrossCore.Platform;
 using Cirrious.CrossCore.IoC;
-using Cirrious.MvvmCross.Plugins.Messenger;
 using System.Windows.Input;
 using VallaNia.XPlatform;
 using VallaNia.TennisTicker.Core.Model;
