@@ -56,4 +56,20 @@ namespace VallaNia.TennisTicker.Core
 			return retval;
 		}
 	}
+
+	/// <summary>
+	/// Status lights of live matches.
+	/// </summary>
+	public class LiveTennisImageValueConverter : TennisImageValueConverter
+	{
+		public LiveTennisImageValueConverter() : base(MatchList.MatchType.Live) {}
+	}
+
+	/// <summary>
+	/// Status lights of completed matches.
+	/// </summary>
+	public class CompletedTennisImageValueConverter : TennisImageValueConverter
+	{
+		public CompletedTennisImageValueConverter() : base(MatchList.MatchType.Completed) {}
+	}
 }

@@ -9,7 +9,6 @@ namespace VallaNia.TennisTicker.Core.Model
 	
 	//========================================================================================================
 	// a tournament
-	[DataContract]
 
 	public class Tournament : IXPPrototypeModelItem, ILivescoresScorecardProvider, IThreeLineListItem, ITwoLineListItem
 	{
@@ -110,7 +109,6 @@ namespace VallaNia.TennisTicker.Core.Model
 	//========================================================================================================
 	// a league
 
-	[DataContract]
 
 	public class League : IXPPrototypeModelItem, ILivescoresScorecardProvider
 	{
@@ -180,7 +178,6 @@ namespace VallaNia.TennisTicker.Core.Model
 
 
 
-	[DataContract]
 	public class EventCategory: IXPPrototypeModelItem
 	{
 		//========================================================================
@@ -249,7 +246,6 @@ namespace VallaNia.TennisTicker.Core.Model
 
 	//====================================================================================================
 	// Club
-	[DataContract]
 	public class Club : IXPPrototypeModelItem
 	{
 		//========================================================================
@@ -311,7 +307,6 @@ namespace VallaNia.TennisTicker.Core.Model
 
 	//======================================================================================
 	// Country
-	[DataContract]
 	public class Country: IXPPrototypeModelItem
 	{
 		//========================================================================
@@ -381,7 +376,6 @@ namespace VallaNia.TennisTicker.Core.Model
 
 	//======================================================================================
 	// Tie
-	[DataContract]
 	public class Tie : IXPPrototypeModelItem
 	{
 		//========================================================================
@@ -467,7 +461,6 @@ namespace VallaNia.TennisTicker.Core.Model
     // Match
     
     
-	[DataContract]
 	public class Match : IXPPrototypeModelItem
 	{
 		//========================================================================

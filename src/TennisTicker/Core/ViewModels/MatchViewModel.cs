@@ -184,6 +184,7 @@ namespace VallaNia.TennisTicker.Core.ViewModels {
                 _scorecardCommand = _scorecardCommand ??
                     new MvxCommand<Match>( m => {
                         if ( m.scoreCardAvailable > 0 ) {
+                            XPApp.store.linkhandler.OpenUrl( Matches.GetScoreCardUrl() );
                         }
                     } );
                 return _scorecardCommand;
