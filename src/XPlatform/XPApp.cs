@@ -76,6 +76,7 @@ namespace VallaNia.XPlatform
 				// dictionary to already exist.
 				XPApp.store.navigator.RegisterNavItemsInRepository(XPApp.store.navItemsRepository);
 				XPApp.store.navigator.RegisterNavPaths(XPApp.store.navPaths);
+				XPApp.store.navigator.RegisterServices(XPApp.store.serviceRepository);
 				XPApp.store.navigator.RegisterStrings();
 			}
 		}

@@ -31,8 +31,10 @@ namespace VallaNia.TennisTicker.Core.Controller {
                 var ioc = parameters.Find(country => country.Key == "ioccode");
                 if (ioc != null) {
                     // UrlPattern must hold a format placeholder for the IOC code; without an
-                    // "ioccode" parameter the pattern stays unformatted.
+                    // "ioccode" parameter the code comes from the country given as master.
                     ec_s.UrlPattern = string.Format(ec_s.UrlPattern, ioc.Value);
+                } else if (Model.master != null) {
+                    ec_s.UrlPattern = string.Format(ec_s.UrlPattern, Model.master.IdValue);
                 }
             }
             return ec_s;

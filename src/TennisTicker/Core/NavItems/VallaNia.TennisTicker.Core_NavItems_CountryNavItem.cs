@@ -34,7 +34,7 @@ namespace VallaNia.TennisTicker.Core.NavItems
 
         public override string GetViewName(List<XPNaviParameter> paramtrs)
         {
-            return "CountryView";
+            return "XPCountryView";
         }
 
         public override string GetMasterTag()

@@ -34,7 +34,7 @@ namespace VallaNia.TennisTicker.Core.NavItems
 
         public override string GetViewName(List<XPNaviParameter> paramtrs)
         {
-            return "EventCategoryView";
+            return "XPEventCategoryView";
         }
 
         public override string GetMasterTag()

@@ -33,7 +33,7 @@ namespace VallaNia.TennisTicker.Core.NavItems
 
         public override string GetViewName(List<XPNaviParameter> paramtrs)
         {
-            return "LeagueView";
+            return "XPLeagueView";
         }
 
         public override string GetMasterTag()

@@ -40,7 +40,7 @@ namespace VallaNia.TennisTicker.Core.NavItems
 
         public override string GetViewName(List<XPNaviParameter> paramtrs)
         {
-            return "MatchView";
+            return "XPMatchView";
         }
 
         public override string GetMasterTag()

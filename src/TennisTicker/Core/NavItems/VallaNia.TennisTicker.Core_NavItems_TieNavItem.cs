@@ -33,7 +33,7 @@ namespace VallaNia.TennisTicker.Core.NavItems
 
         public override string GetViewName(List<XPNaviParameter> paramtrs)
         {
-            return "TieView";
+            return "XPTieView";
         }
 
         public override string GetMasterTag()
