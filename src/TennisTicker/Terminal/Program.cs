@@ -11,8 +11,8 @@ namespace VallaNia.TennisTicker.Terminal
 {
     /// <summary>
     /// The start: plays the app's phone platform as a console program.
-    ///   TennisTicker.Terminal BASEURL [--resume]
-    /// BASEURL is the live-score service's base URL.
+    ///   TennisTicker.Terminal BASEURL [--resume | --xp]
+    /// BASEURL is the live-score service's base URL; --xp shows the XPApp screens.
     /// </summary>
     public class Program
     {
@@ -20,7 +20,7 @@ namespace VallaNia.TennisTicker.Terminal
         {
             if (args.Length < 1)
             {
-                Console.Error.WriteLine("usage: TennisTicker.Terminal BASEURL [--resume]");
+                Console.Error.WriteLine("usage: TennisTicker.Terminal BASEURL [--resume | --xp]");
                 return 1;
             }
             var loop = new MainLoop();
@@ -28,7 +28,13 @@ namespace VallaNia.TennisTicker.Terminal
             Setup(args[0], screens, loop);
             Func<string, bool> command = screens.Command;
 
-            if (args.Contains("--resume"))
+            if (args.Contains("--xp"))
+            {
+                var xpScreens = new XPScreens(Console.Out);
+                command = xpScreens.Command;
+                loop.Post(_ => xpScreens.Run(), null);
+            }
+            else if (args.Contains("--resume"))
             {
                 if (!File.Exists(TombStoner.FileName))
                 {
@@ -40,7 +46,9 @@ namespace VallaNia.TennisTicker.Terminal
             else
                 loop.Post(_ => Mvx.Resolve<IMvxAppStart>().Start(), null);
 
-            Console.WriteLine("commands: NUMBER a row, r reload, o link, p polling, b back, z suspend, q quit");
+            Console.WriteLine(args.Contains("--xp")
+                ? "commands: NUMBER a row, r reload, m low memory, b back, q quit"
+                : "commands: NUMBER a row, r reload, o link, p polling, b back, z suspend, q quit");
             var input = new Thread(() =>
             {
                 string line;
