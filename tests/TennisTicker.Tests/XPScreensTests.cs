@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 using VallaNia.TennisTicker.Core;
 using VallaNia.TennisTicker.Core.NavItems;
 using VallaNia.TennisTicker.Terminal;
@@ -89,9 +88,10 @@ namespace VallaNia.TennisTicker.Tests
                 Assert.Contains("(the service did not answer)", cached);
                 Assert.Contains("  1. Club Leagues", cached);
                 var service = XPApp.CurrentNavItem().controller.service;
-                var result = new TaskCompletionSource<XPService.ResultCode>();
-                app.OnLoop(() => { service.BeginAsyncServiceCall(XPApp.store.parameters, (s, code) => result.SetResult(code)); return true; });
-                Assert.Equal(XPService.ResultCode.TimedOut, result.Task.Result);
+                XPService.ResultCode? result = null;
+                app.OnLoop(() => { service.BeginAsyncServiceCall(XPApp.store.parameters, (s, code) => result = code); return true; });
+                app.WaitFor(() => result != null);
+                Assert.Equal(XPService.ResultCode.TimedOut, result);
                 Assert.NotNull(service.result);
 
                 app.OnLoop(() => screens.Command("m"));
