@@ -29,15 +29,30 @@ namespace VallaNia.TennisTicker.Tests
             return app.Shown((CountryViewModel vm) => vm.Countries);
         }
 
-        private MatchList TieMatches()
+        private EventCategoryList GermanEvents()
         {
             Start();
             app.Type("1");
-            app.Shown((EventCategoryViewModel vm) => vm.Events);
+            return app.Shown((EventCategoryViewModel vm) => vm.Events);
+        }
+
+        private LeagueList ClubLeagues()
+        {
+            GermanEvents();
             app.Type("1");
-            app.Shown((LeagueViewModel vm) => vm.Leagues);
+            return app.Shown((LeagueViewModel vm) => vm.Leagues);
+        }
+
+        private TieList FirstLeagueTies()
+        {
+            ClubLeagues();
             app.Type("1");
-            app.Shown((TieViewModel vm) => vm.Ties);
+            return app.Shown((TieViewModel vm) => vm.Ties);
+        }
+
+        private MatchList TieMatches()
+        {
+            FirstLeagueTies();
             app.Type("1");
             return app.Shown((MatchViewModel vm) => vm.Matches);
         }
@@ -57,9 +72,7 @@ namespace VallaNia.TennisTicker.Tests
         [Fact]
         public void ACountryShowsItsEventCategoriesAndOpensItsWebLink()
         {
-            Start();
-            app.Type("1");
-            var events = app.Shown((EventCategoryViewModel vm) => vm.Events);
+            var events = GermanEvents();
 
             Assert.Equal(new[] { "Club Leagues", "Open Tournaments" }, events.Select(e => e.TitleValue));
             Assert.Equal("http://img.example/header/ger.jpg", ((EventCategoryViewModel)app.Screens.Current).HeaderImageUrl);
@@ -70,11 +83,7 @@ namespace VallaNia.TennisTicker.Tests
         [Fact]
         public void ALeagueCategoryShowsItsLeaguesAndATournamentCategoryItsTournaments()
         {
-            Start();
-            app.Type("1");
-            app.Shown((EventCategoryViewModel vm) => vm.Events);
-            app.Type("1");
-            var leagues = app.Shown((LeagueViewModel vm) => vm.Leagues);
+            var leagues = ClubLeagues();
             app.Type("b", "2");
             var tournaments = app.Shown((TournamentViewModel vm) => vm.Tournaments);
 
@@ -87,13 +96,7 @@ namespace VallaNia.TennisTicker.Tests
         [Fact]
         public void ALeagueShowsItsOwnTiesWithTheirPoints()
         {
-            Start();
-            app.Type("1");
-            app.Shown((EventCategoryViewModel vm) => vm.Events);
-            app.Type("1");
-            app.Shown((LeagueViewModel vm) => vm.Leagues);
-            app.Type("1");
-            var ties = app.Shown((TieViewModel vm) => vm.Ties);
+            var ties = FirstLeagueTies();
 
             Assert.Equal(new[] { "TCBW - RWL", "PTC - TCBW" }, ties.Select(t => t.TitleValue));
             Assert.Contains("current score: 4 : 2", app.Printed());
@@ -122,9 +125,7 @@ namespace VallaNia.TennisTicker.Tests
         [Fact]
         public void ATournamentShowsItsMatches()
         {
-            Start();
-            app.Type("1");
-            app.Shown((EventCategoryViewModel vm) => vm.Events);
+            GermanEvents();
             app.Type("2");
             app.Shown((TournamentViewModel vm) => vm.Tournaments);
             app.Type("1");
@@ -206,13 +207,7 @@ namespace VallaNia.TennisTicker.Tests
         [Fact]
         public void SuspendSavesTheShownScreenAndResumeBringsItBackWithItsRows()
         {
-            Start();
-            app.Type("1");
-            app.Shown((EventCategoryViewModel vm) => vm.Events);
-            app.Type("1");
-            app.Shown((LeagueViewModel vm) => vm.Leagues);
-            app.Type("1");
-            var ties = app.Shown((TieViewModel vm) => vm.Ties);
+            var ties = FirstLeagueTies();
             File.Delete(TombStoner.FileName);
 
             Assert.False(app.OnLoop(() => app.Screens.Command("z")));
