@@ -188,20 +188,22 @@ namespace VallaNia.TennisTicker.Tests
         [Fact]
         public void AnUnreachableServiceShowsTheErrorRow()
         {
-            var countries = Start();
-            string baseUrl = XPApp.store.BaseUrlForServices;
-            XPApp.store.BaseUrlForServices = "http://127.0.0.1:" + AppFixture.FreePort();
+            var ties = FirstLeagueTies();
+            app.Server.Stop();
             try
             {
                 app.Type("r");
-                countries = app.Shown((CountryViewModel vm) => vm.Countries, countries);
+                app.Shown((TieViewModel vm) => vm.Ties, ties);
             }
             finally
             {
-                XPApp.store.BaseUrlForServices = baseUrl;
+                app.Server.Start(app.Port);
             }
 
-            Assert.Equal(new[] { "An error occurred: the live score could not be loaded." }, countries.Select(c => c.TitleValue));
+            // the screen is printed on the loop after the action that changed its list
+            string printed = app.OnLoop(() => app.Printed());
+            Assert.EndsWith("[image http://img.example/league/1001.png]" + System.Environment.NewLine
+                + "  1. An error occurred: the live score could not be loaded." + System.Environment.NewLine, printed);
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Input;
 using Cirrious.MvvmCross.ViewModels;
 using VallaNia.TennisTicker.Core;
@@ -45,10 +46,12 @@ namespace VallaNia.TennisTicker.Terminal
         {
             shown.Add(viewModel);
             PropertyInfo list = ListProperty(viewModel);
+            // a phone's list view draws the rows on its next layout pass, once the code on the
+            // main thread is done: the print is posted to the loop, which is the context here
             viewModel.PropertyChanged += (sender, e) =>
             {
                 if (sender == Current && list != null && e.PropertyName == list.Name)
-                    Print(viewModel);
+                    SynchronizationContext.Current.Post(_ => Print(viewModel), null);
             };
             Print(viewModel);
         }
