@@ -149,7 +149,8 @@ namespace VallaNia.XPlatform
 
 		public static  void SetNavigationItem(XPNavItem newItem)
 		{
-			newItem.debug("Calling SetNavItem with");
+			if (newItem != null)
+				newItem.debug("Calling SetNavItem with");
 			XPNavItem item = XPApp.store.currentNavItem;
 			item.debug("current item");
 

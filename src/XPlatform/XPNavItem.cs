@@ -94,13 +94,14 @@ namespace VallaNia.XPlatform
 		/// <summary>
 		/// Removes every entry from parameterMark to the end, one at a time at the same index, so
 		/// later entries move down and the last surviving index is parameterMark - 1. This includes
-		/// the entry at the mark itself, which was the last entry at construction.
+		/// the entry at the mark itself, which was the last entry at construction. A mark of -1, from
+		/// an empty list at construction, removes every entry.
 		/// </summary>
 		public void ReleaseParameterAndRessources()
 		{
 			// release parameters
-			while (parameters.Count > parameterMark)
-				parameters.RemoveAt(parameterMark);				// last one first !!
+			while (parameters.Count > Math.Max(parameterMark, 0))
+				parameters.RemoveAt(Math.Max(parameterMark, 0));				// last one first !!
 			
 			ReleaseRessources();
 		}

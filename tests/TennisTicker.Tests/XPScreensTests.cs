@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using VallaNia.TennisTicker.Core;
 using VallaNia.TennisTicker.Core.NavItems;
@@ -73,6 +74,12 @@ namespace VallaNia.TennisTicker.Tests
             app.OnLoop(() => { XPApp.SetNavigationItem(first); return true; });
             Assert.Equal(new[] { "country" }, Keys());
             Assert.Same(first, XPApp.store.currentNavItem);
+
+            // back from the first item releases it as well, and an item built on no parameters
+            // releases nothing
+            app.OnLoop(() => { first.NavigateFromSelection(0, -1); return true; });
+            Assert.Empty(Keys());
+            new CountryNavItem(new List<XPNaviParameter>()).ReleaseParameterAndRessources();
         }
 
         [Fact]
