@@ -221,6 +221,12 @@ namespace VallaNia.TennisTicker.Tests
             Assert.Equal(4, resumed[0].pointHome);
             Assert.Equal("livescoreservice.aspx?tieId=5001", resumed[0].urlMatchService.Substring(resumed[0].urlMatchService.LastIndexOf('/') + 1));
             Assert.Equal("First League Men", ((TieViewModel)app.Screens.Current).HeaderText);
+
+            // a match screen suspended before its first load comes back with its header
+            Assert.False(app.OnLoop(() => app.Screens.Command("1") && app.Screens.Command("z")));
+            app.OnLoop(() => { XPApp.LoadFromTemp(); return true; });
+            Assert.Equal("TCBW - RWL", ((MatchViewModel)app.Screens.Current).HeaderText);
+            app.Type("b", "b");
         }
     }
 }

@@ -52,9 +52,10 @@ namespace VallaNia.TennisTicker.Core.ViewModels {
             get { return _matches; }
             set {
                 _matches = value;
-                // The list carries its own refresh interval, so every assignment here also sets
-                // the interval the next timer is built with.
-                LiveScoreRefresh = value.LiveScoreRefresh;
+                // The list carries its own refresh interval, so every list assigned here also sets
+                // the interval the next timer is built with; a null list keeps the last one.
+                if (value != null)
+                    LiveScoreRefresh = value.LiveScoreRefresh;
                 RaisePropertyChanged(() => Matches);
             }
         }
