@@ -90,9 +90,9 @@ namespace VallaNia.XPlatform {
                 return defaultValue;
             if (x.Element(name) == null)
                 return defaultValue;
-            DateTime intValue;
-            if (DateTime.TryParse(x.Element(name).Value, out intValue)) {
-                return intValue;
+            DateTime dateValue;
+            if (DateTime.TryParse(x.Element(name).Value, out dateValue)) {
+                return dateValue;
             }
             return defaultValue;
         }

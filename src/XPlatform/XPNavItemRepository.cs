@@ -134,13 +134,13 @@ namespace VallaNia.XPlatform
         public static string CompileNavigationPathFromParameters(List<XPNaviParameter> paramtrs)
         {
             string ret = "/";
-            bool f = true;
+            bool first = true;
             foreach (XPNaviParameter p in paramtrs)
             {
-                if (!f)
+                if (!first)
                     ret += "/";
                 ret += p.Key;
-                f = false;
+                first = false;
             }
 
             return ret;

@@ -17,13 +17,13 @@ namespace VallaNia.XPlatform
                 this[ViewClassName] = null;
         }
 
-        public void RegisterView(IXPView ctrl)
+        public void RegisterView(IXPView view)
         {
-            string s = ctrl.ClassName();
+            string s = view.ClassName();
             if (!this.ContainsKey(s))
-                this.Add(s, ctrl);
+                this.Add(s, view);
             else
-                this[s] = ctrl;
+                this[s] = view;
         }
 
         /// <summary>

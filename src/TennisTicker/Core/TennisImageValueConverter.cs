@@ -18,11 +18,9 @@ namespace VallaNia.TennisTicker.Core
 
 		protected override string Convert (int value, Type targetType, object parameter, CultureInfo culture)
 		{
-			var greenok = "ledgreen";
-			var man = "ledyellow";
-			var x = "ledoff";
-
-			var retval = x;
+			var green = "ledgreen";
+			var yellow = "ledyellow";
+			var off = "ledoff";
 
 			int intparam;
 			// A missing or non-numeric parameter counts as 0, which always gives the off light.
@@ -34,26 +32,26 @@ namespace VallaNia.TennisTicker.Core
 			{
 				if (_matchtype == MatchList.MatchType.Live)
 				{
-					return man;
+					return yellow;
 				}
 				else if (_matchtype == MatchList.MatchType.Completed)
 				{
-					return greenok;
+					return green;
 				}
 			}
 			else if (value == 2 && intparam == 2)
 			{
 				if (_matchtype == MatchList.MatchType.Live)
 				{
-					return man;
+					return yellow;
 				}
 				else if (_matchtype == MatchList.MatchType.Completed)
 				{
-					return greenok;
+					return green;
 				}
 			}
 
-			return retval;
+			return off;
 		}
 	}
 

@@ -18,7 +18,7 @@ namespace VallaNia.TennisTicker.Core.ViewModels {
         private MatchController _dataController { get; set; }
 
         public MatchViewModel() {
-            _p = new List<XPNaviParameter>();
+            _parameters = new List<XPNaviParameter>();
             _enablePooling = true;
         }
 
@@ -92,13 +92,13 @@ namespace VallaNia.TennisTicker.Core.ViewModels {
         }
 
         // Parameters handed to the controller
-        private List<XPNaviParameter> _p { get; set; }
+        private List<XPNaviParameter> _parameters { get; set; }
 
         public void Init( Tie t ) {
             // An empty id adds no parameter, so the controller is handed an empty list.
             if ( !string.IsNullOrEmpty( t.IdValue ) ) {
                 // tell our controller who our parameters
-                _p.Add( new XPNaviParameter() {
+                _parameters.Add( new XPNaviParameter() {
                     Key = "tie",
                     ModelInstance = t
                 } );
@@ -116,7 +116,7 @@ namespace VallaNia.TennisTicker.Core.ViewModels {
                 //TextValue3 -> date span
 
                 // tell our controller who our parameters
-                _p.Add( new XPNaviParameter() {
+                _parameters.Add( new XPNaviParameter() {
                     Key = "tournament",
                     ModelInstance = tourney
                 } );
@@ -139,8 +139,8 @@ namespace VallaNia.TennisTicker.Core.ViewModels {
                     XPApp.StartBusy();
                     // The controller is rebuilt on every load from the parameters gathered by
                     // Init.
-                    _dataController = new MatchController( _p );
-                    Matches = await _dataController.GetAsync( _p );
+                    _dataController = new MatchController( _parameters );
+                    Matches = await _dataController.GetAsync( _parameters );
                 } catch {
                     // Any failure is shown as a single entry holding a localized error text.
                     // Polling still starts afterwards, so the next tick retries the load.

@@ -75,11 +75,11 @@ namespace VallaNia.TennisTicker.Core.ViewModels
 			// leaving the list empty.
 			try {
 				XPApp.StartBusy (null);
-				var navitems = new List<XPNaviParameter>();
-				navitems.Add( new XPNaviParameter(){Key = "eventcat",ModelInstance=ParentNavigationItem} );
+				var parameters = new List<XPNaviParameter>();
+				parameters.Add( new XPNaviParameter(){Key = "eventcat",ModelInstance=ParentNavigationItem} );
 				
-				_dataController = new TournamentController(navitems);
-				Tournaments = await _dataController.GetAsync (navitems);	
+				_dataController = new TournamentController(parameters);
+				Tournaments = await _dataController.GetAsync (parameters);	
 			} catch {
 				Tournaments = new TournamentList();
 				Tournaments.Add(new Tournament(){Title = XPApp.store.localizer.GetLocalizedString("App_Error_Occurred")});
