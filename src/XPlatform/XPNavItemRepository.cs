@@ -18,8 +18,7 @@ namespace VallaNia.XPlatform
 
         public XPNavItem CreateNavItem(List<XPNaviParameter> paramtrs)
         {
-            XPNavItem ret = this.navItemCreator.CreateInstance(paramtrs);
-            return ret;
+            return this.navItemCreator.CreateInstance(paramtrs);
         }
     }
 

@@ -21,8 +21,7 @@ namespace VallaNia.TennisTicker.Core.Services
         /// </summary>
         protected override string CreateCallURL(string pattern, List<XPNaviParameter> parameter)
         {
-            string ret = pattern;
-            return ret;
+            return pattern;
         }
 
         public override XPService CreateInstance(XPController controller, List<XPNaviParameter> parameters)

@@ -31,7 +31,7 @@ namespace VallaNia.TennisTicker.Core.ViewModels
         {
             get
             {
-                return XPApp.store.localizer.GetLocalizedString("EventCategory_ViewTitle"); ;
+                return XPApp.store.localizer.GetLocalizedString("EventCategory_ViewTitle");
             }
         }
 
@@ -76,7 +76,7 @@ namespace VallaNia.TennisTicker.Core.ViewModels
             }
         }
 
-        protected async System.Threading.Tasks.Task LoadData()
+        protected async Task LoadData()
         {
             try
             {
@@ -148,8 +148,7 @@ namespace VallaNia.TennisTicker.Core.ViewModels
                 _openLinkCommand = _openLinkCommand ??
                                    new MvxCommand(() =>
                                    {
-                                       string urlString = this.ParentNavigationItem.urlWeb;
-                                       XPApp.store.linkhandler.OpenUrl(urlString);
+                                       XPApp.store.linkhandler.OpenUrl(this.ParentNavigationItem.urlWeb);
                                    });
                 return _openLinkCommand;
             }

@@ -152,8 +152,7 @@ namespace VallaNia.TennisTicker.Core.ViewModels
                                new MvxCommand(
                                    delegate()
                                    {
-                                       string url = "";
-                                       XPApp.store.linkhandler.OpenUrl(url);
+                                       XPApp.store.linkhandler.OpenUrl("");
                                    });
                 return _openLinkCommand;
             }

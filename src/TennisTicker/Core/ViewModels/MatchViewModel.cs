@@ -240,12 +240,11 @@ namespace VallaNia.TennisTicker.Core.ViewModels {
         }
 
         public SavedState SaveState() {
-            var result = new SavedState {
+            return new SavedState {
                 Matches = JsonConvert.SerializeObject( Matches ),
                 HeaderImageUrl = HeaderImageUrl,
                 HeaderText = HeaderText
             };
-            return result;
         }
     }
 }
