@@ -51,8 +51,7 @@ namespace VallaNia.TennisTicker.Core.Model
         
         
         /// <summary>
-        /// teaserUrl gets a fixed default image; the original comment records that the XML seems to
-        /// deliver null for it.
+        /// teaserUrl gets a fixed default image, because the XML seems to deliver null for it.
         /// </summary>
         public Tournament()
         {
