@@ -57,6 +57,7 @@ namespace VallaNia.LiveScoreServer
                 byte[] body = Encoding.UTF8.GetBytes(answer == null ? "not found" : answer.ToString());
                 context.Response.StatusCode = answer == null ? 404 : 200;
                 context.Response.ContentType = answer == null ? "text/plain" : "text/xml; charset=utf-8";
+                context.Response.KeepAlive = false;
                 context.Response.OutputStream.Write(body, 0, body.Length);
                 context.Response.Close();
             }
